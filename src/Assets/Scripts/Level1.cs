@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class Level1 : MonoBehaviour
+{
+
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
