@@ -99,7 +99,7 @@ public class Kira : MonoBehaviour
         if (transform.localPosition.x >= Wall2)
         {
             
-            if (Map.Levels == 1 && Bracelet.GetComponent<Animator>().GetBool("Door"))
+            if (Map.Levels == 1 && Map.DoorLevel1)
             {
                 Kira_GO.GetComponent<Animator>().SetBool("F", true);
                 
@@ -117,7 +117,7 @@ public class Kira : MonoBehaviour
             
             if(Keyboard.current.fKey.isPressed)
             {
-                if (Map.Levels == 1 && Bracelet.GetComponent<Animator>().GetBool("Door"))
+                if (Map.Levels == 1 && Map.DoorLevel1)
                 {
                     Map.StartLevel2();
 
