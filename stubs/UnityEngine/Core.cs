@@ -14,7 +14,7 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
-        public bool activeSelf = true;
+        public bool activeSelf { get; private set; } = true;
         public Transform transform = new Transform();
         readonly GameObject parent;
         readonly List<GameObject> children = new List<GameObject>();
