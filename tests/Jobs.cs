@@ -175,6 +175,8 @@ public class Jobs
         Play(scene, "500");
         Assert.True(X(monster) < 840 && Bool(monster, "muve"));
         Assert.False(Bool(scene.Map.Level4, "Death"));
+        Play(scene, "Level4_Door", "1000");
+        Assert.True(Bool(scene.Map.Level4, "Death"));
 
         scene = Play(Level4);
         Play(scene, "Level4_Door", "750");
@@ -192,6 +194,10 @@ public class Jobs
         Assert.False(Bool(scene.Map.Level2, "Death"));
         Assert.Equal(0, X(scene.Map.KiraLv2));
         Assert.True(scene.Map.Monster_Level1.activeSelf);
+
+        scene = Play(Level4);
+        Play(scene, "300", "Level4_Door", "d 60", "e Level4_Valve", "1", "Restart", "100");
+        Assert.Equal(840, X(scene.Map.MonsterLv4));
     }
 
     [Fact]
@@ -243,6 +249,10 @@ public class Jobs
         Play(scene, "Level3_Valve", "1");
         Assert.True(Bool(scene.Map.Level3, "Death"));
         Assert.True(scene.Map.MonsterLv3.activeSelf);
+
+        scene = Play(Level3);
+        Play(scene, "Level3_Door", "Level3_Valve", "Level3_Door", "700");
+        Assert.False(Bool(scene.Map.Level3, "Death"));
     }
 
     [Fact]

@@ -99,9 +99,20 @@ namespace UnityEngine
             .GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
             ?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
 
-        public void StartCoroutine(IEnumerator routine) => Engine.Step(new Engine.Routine { routine = routine });
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            var coroutine = new Engine.Routine { routine = routine };
+            Engine.Step(coroutine);
+            return coroutine;
+        }
 
         public void StopCoroutine(IEnumerator routine) => Engine.Routines.RemoveAll(r => r.routine == routine);
+
+        public void StopCoroutine(Coroutine routine) => Engine.Routines.Remove(routine as Engine.Routine);
+    }
+
+    public class Coroutine
+    {
     }
 
     public class WaitForSeconds
@@ -119,7 +130,7 @@ namespace UnityEngine
 
     public static class Engine//то, что делает сам движок: загрузка сцены и кадры
     {
-        internal class Routine
+        internal class Routine : Coroutine
         {
             public IEnumerator routine;
             public double until;

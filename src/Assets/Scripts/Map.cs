@@ -34,6 +34,7 @@ public class Map : MonoBehaviour
     public bool DoorLevel3 = true;
     public bool ValveLevel3;
     public bool SaveLv3;
+    Coroutine MonsterLv3_IE;//идущая корутина монстра
 
     public GameObject Level4;
     public GameObject MonsterLv4;
@@ -44,6 +45,7 @@ public class Map : MonoBehaviour
     public GameObject BlackLv4;
     public bool ValveLevel4;
     public bool SaveLv4;
+    Coroutine MonsterLv4_IE;
 
     public GameObject ValveGOLV3;
     public GameObject Audio_door;
@@ -144,13 +146,13 @@ public class Map : MonoBehaviour
                 MonsterLv3.GetComponent<Animator>().SetBool("muve", false);
                 SaveLv3 = true;
 
-                StartCoroutine(Level3_Monster_IE2());
+                MonsterLv3_IE = StartCoroutine(Level3_Monster_IE2());
                 break;
             }
             i = i - 1;
         }
 
-        if(!SaveLv3 && Levels == 3)
+        if(!SaveLv3 && Levels == 3 && MonsterLv3.activeSelf)
         {
             Death();
         }
@@ -225,6 +227,7 @@ public class Map : MonoBehaviour
 
     IEnumerator Level4_Monster_IE()
     {
+        SaveLv4 = false;
         MonsterLv4.transform.localPosition = new Vector2(840, -288);
         yield return new WaitForSeconds(3f);
         MonsterLv4.transform.localScale = new Vector3(-0.4f, 0.4f, 0.4f);
@@ -244,13 +247,13 @@ public class Map : MonoBehaviour
                 MonsterLv4.GetComponent<Animator>().SetBool("muve", false);
                 SaveLv4 = true;
 
-                StartCoroutine(Level4_Monster_IE2());
+                MonsterLv4_IE = StartCoroutine(Level4_Monster_IE2());
                 break;
             }
             i = i - 1;
         }
 
-        if (!SaveLv4)
+        if (!SaveLv4 && MonsterLv4.activeSelf)
         {
             Death();
         }
@@ -274,7 +277,7 @@ public class Map : MonoBehaviour
         }
         MonsterLv4.GetComponent<Animator>().SetBool("muve", false);
 
-        StartCoroutine(Level4_Monster_IE());
+        MonsterLv4_IE = StartCoroutine(Level4_Monster_IE());
         StopCoroutine(Level4_Monster_IE2());
     }
 
@@ -377,7 +380,9 @@ public class Map : MonoBehaviour
         Level2.SetActive(false);
         Level3.SetActive(true);
         Level4.SetActive(false);
-        StartCoroutine(Level3_Monster_IE());
+        if (MonsterLv3_IE != null)
+            StopCoroutine(MonsterLv3_IE);
+        MonsterLv3_IE = StartCoroutine(Level3_Monster_IE());
     }
     public void StartLevel4()
     {
@@ -386,7 +391,9 @@ public class Map : MonoBehaviour
         Level2.SetActive(false);
         Level3.SetActive(false);
         Level4.SetActive(true);
-        StartCoroutine(Level4_Monster_IE());
+        if (MonsterLv4_IE != null)
+            StopCoroutine(MonsterLv4_IE);
+        MonsterLv4_IE = StartCoroutine(Level4_Monster_IE());
     }
 
     public void Restart()//рестарт уровня полностью
