@@ -148,9 +148,9 @@ public class Panel : MonoBehaviour
             textout = Dialog[dial];
             test = true;
             Sound_text.GetComponent<AudioSource>().Play();
-            foreach (char chars in textout)
+            foreach (char letter in textout)
             {
-                Text_Panel.GetComponent<Text>().text += chars.ToString();
+                Text_Panel.GetComponent<Text>().text += letter;
 
                 if (test2 == false)
                 {
