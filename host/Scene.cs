@@ -22,7 +22,7 @@ public class Scene
         Music = New<Music_val>("Music", null);
         Music.gameObject.AddComponent<AudioSource>();
         Music.Music_list = new AudioClip[7];
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < Music.Music_list.Length; i++)
             Music.Music_list[i] = new AudioClip("song" + (i + 1), 20);
 
         Map.Level0 = Anim("Level0", null);
@@ -68,7 +68,7 @@ public class Scene
         panel.Education.SetActive(false);
         panel.Sound_text = Sound("Sound_text", "text", 0.2f, canvas);
         panel.Dialog = new string[18];//текста истории в файлах нет
-        for (int i = 0; i < 18; i++)
+        for (int i = 0; i < panel.Dialog.Length; i++)
             panel.Dialog[i] = "Line " + i;
 
         Engine.Load();

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-//задачи игры из ../shared/JOBS.md, сыгранные через сцену и команды хоста
+//задачи игры, сыгранные через сцену и команды хоста
 public class Jobs
 {
     static readonly string[] Level2 = { "Start_game", "102", "Level1_Door", "d 80", "f" };
